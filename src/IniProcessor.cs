@@ -133,7 +133,8 @@ namespace ECO_Meter
         /// </summary>
         public void WriteDefaultValue()
         {
-
+            // The VGA BIOS version that MainWindow.GetInfo reads
+            setKeyValue( "VGA", "BIOSVer", "UNKNOWN" );
         }
 
         /// <summary>

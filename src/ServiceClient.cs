@@ -4,6 +4,13 @@ using System.ServiceProcess;
 namespace ECO_Meter
 {
     /// <summary>
+    /// Custom commands that ServiceClient.Execute sends to the service.
+    /// </summary>
+    public enum ServiceCommand
+    {
+    }
+
+    /// <summary>
     /// Sends custom commands to a named Windows service and waits on its status.
     /// </summary>
     public class ServiceClient

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Documents;
-using ECO_Meter.Model;
 
 namespace ECO_Meter.Toolkit
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using ECO_Meter.Model;
 
 namespace ECO_Meter.Toolkit
 {

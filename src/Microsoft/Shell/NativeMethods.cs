@@ -7,6 +7,13 @@ using System.ComponentModel;
 namespace Microsoft.Shell
 {
     /// <summary>
+    /// Window message ids handed to a MessageHandler.
+    /// </summary>
+    internal enum WM
+    {
+    }
+
+    /// <summary>
     /// Skips the runtime's permission stack walk on every call into these imports.
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
