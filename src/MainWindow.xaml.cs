@@ -580,6 +580,18 @@ namespace ECO_Meter {
                 m_tbPS2.Visibility = Visibility.Collapsed;
             }
 
+            // PCIe x16
+            if (m_x16Power != "0.00") {
+                m_tbX16.Item_Value.Text = m_x16Power + " Watts";
+                Canvas.SetLeft(m_tbX16, 16);
+                Canvas.SetTop(m_tbX16, m_positionY);
+                m_tbX16.Visibility = Visibility.Visible;
+                m_positionY += 26;
+            }
+            else {
+                m_tbX16.Visibility = Visibility.Collapsed;
+            }
+
             // PCIe x1
             if (m_x1Power != "0.00") {
                 m_tbX1.Item_Value.Text = m_x1Power + " Watts";

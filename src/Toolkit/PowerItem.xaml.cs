@@ -51,8 +51,8 @@ namespace ECO_Meter.Toolkit
                 case "PS/2 Power":
                     image.Source = new System.Windows.Media.Imaging.BitmapImage( new Uri( "pack://application:,,,/Image/Item/PS2power.png" ) );
                     break;
-                case "PCIe X1 Power":
-                case "PCIe X16 Power":
+                case "PCIe x1 Power":
+                case "PCIe x16 Power":
                     image.Source = new System.Windows.Media.Imaging.BitmapImage( new Uri( "pack://application:,,,/Image/Item/PCIEpower.png" ) );
                     break;
                 case "HDD Power":
