@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Text;
@@ -33,34 +32,16 @@ namespace ECO_Meter.Tests
                 Assert.Contains( "image/" + image + ".png", resources.Keys );
             }
 
-            byte[] baml = ReadAll( (Stream)resources["resource/uiresource.baml"] );
+            MemoryStream baml = new MemoryStream();
+            ( (Stream)resources["resource/uiresource.baml"] ).CopyTo( baml );
+            // Read byte for byte, so that BAML's length-prefixed strings can be searched as text.
+            string bamlText = Encoding.GetEncoding( 28591 ).GetString( baml.ToArray() );
             foreach ( string key in new[] { "Style_Button_Info", "Style_Button_Mini", "Style_Button_Close", "Style_Button_Info_Close" } )
             {
-                // BAML keeps each key as a length-prefixed string.
-                byte[] stored = new[] { (byte)key.Length }.Concat( Encoding.UTF8.GetBytes( key ) ).ToArray();
-                Assert.True( IndexOf( baml, stored ) >= 0, key );
+                Assert.True( bamlText.Contains( (char)key.Length + key ), key );
             }
 
             Assert.True( File.Exists( Path.Combine( Path.GetDirectoryName( app.Location ), "ECO Meter.ico" ) ) );
-        }
-
-        private static byte[] ReadAll( Stream stream )
-        {
-            MemoryStream copy = new MemoryStream();
-            stream.CopyTo( copy );
-            return copy.ToArray();
-        }
-
-        private static int IndexOf( byte[] data, byte[] part )
-        {
-            for ( int i = 0; i + part.Length <= data.Length; i++ )
-            {
-                if ( data.Skip( i ).Take( part.Length ).SequenceEqual( part ) )
-                {
-                    return i;
-                }
-            }
-            return -1;
         }
     }
 }
