@@ -351,12 +351,13 @@ namespace ECO_Meter {
             // Main loop
             while (runThead == m_runThread) {
                 // Get key value from registry
+                RegistryKey rk = null;
                 try {
                     // A missing key leaves rk null, and a value that is not a string fails the
                     // cast. Either exception is swallowed, so every field not yet read keeps its
                     // previous reading (null on the first pass), and the UI is still refreshed
                     // below.
-                    RegistryKey rk = Registry.LocalMachine.OpenSubKey(m_regPath);
+                    rk = Registry.LocalMachine.OpenSubKey(m_regPath);
                     
                     // Main
                     // CPU
@@ -478,6 +479,12 @@ namespace ECO_Meter {
                     m_minTotalPower = m_minTotalPower.Replace(",", ".");
                 }
                 catch {
+                }
+                finally {
+                    // The key is opened anew each pass, so its handle is released each pass.
+                    if (rk != null) {
+                        rk.Close();
+                    }
                 }
 
                 // Invoke UI thread to update UI

@@ -43,7 +43,7 @@ namespace ECO_Meter
 
         #region Method
 
-        public void Execute( ServiceCommand command )
+        public bool Execute( ServiceCommand command )
         {
             // Name and parse turn the command into its numeric value; a value with no named member
             // makes Enum.Parse throw before the try.
@@ -51,13 +51,13 @@ namespace ECO_Meter
             int intCommand = (int)Enum.Parse( typeof( ServiceCommand ), strCommand );
             try
             {
-                // Every failure is swallowed, so the caller cannot tell whether the service got
-                // the command.
+                // Returns false when the service could not take the command.
                 _SvcCtrller.ExecuteCommand( intCommand );
+                return true;
             }
-            catch ( InvalidOperationException ) { }
-            catch ( System.Threading.WaitHandleCannotBeOpenedException ) { }
-            catch ( Exception ) { }
+            catch ( InvalidOperationException ) { return false; }
+            catch ( System.Threading.WaitHandleCannotBeOpenedException ) { return false; }
+            catch ( Exception ) { return false; }
         }
 
         public void WaitForStatus( ServiceControllerStatus desiredStatus )

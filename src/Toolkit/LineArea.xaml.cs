@@ -43,7 +43,7 @@ namespace ECO_Meter.Toolkit
             m_tbMINTOTAL_value = new GreenBoldNum( "" );
             // Units begin with a space so they stand apart from the number.
             m_tbTOTAL_unit = new GreenNum( " W" ); //Unit W
-            m_tbMINTOTAL_unit = new GreenNum( " kWh" ); //Unit kWh
+            m_tbMINTOTAL_unit = new GreenNum( " W" ); //Unit W
 
             // Children are drawn in the order they are added, so these sit above the background
             // image.
