@@ -346,10 +346,10 @@ namespace ECO_Meter {
 
         /* Get key value from registry */
         private void RunThread() {
-            Thread runThead = Thread.CurrentThread;
+            Thread currentThread = Thread.CurrentThread;
 
             // Main loop
-            while (runThead == m_runThread) {
+            while (currentThread == m_runThread) {
                 // Get key value from registry
                 RegistryKey rk = null;
                 try {
@@ -770,8 +770,8 @@ namespace ECO_Meter {
             this.notifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseDoubleClick);
             System.Windows.Forms.MenuItem exit = new System.Windows.Forms.MenuItem("exit");
             exit.Click += new EventHandler(exit_Click);
-            System.Windows.Forms.MenuItem[] childen = new System.Windows.Forms.MenuItem[] { exit };
-            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(childen);
+            System.Windows.Forms.MenuItem[] children = new System.Windows.Forms.MenuItem[] { exit };
+            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(children);
         }
 
         /* MouseRight click to close */
@@ -797,20 +797,20 @@ namespace ECO_Meter {
 
         /* Info button click */
         private void m_info_Click(object sender, RoutedEventArgs e) {
-            InfoWindow m_infoWindow = new InfoWindow();
+            InfoWindow infoWindow = new InfoWindow();
             // Centers the dialog over this window, using the application main window's position.
-            m_infoWindow.Left = Application.Current.MainWindow.Left + this.Width / 2 - m_infoWindow.Width / 2;
-            m_infoWindow.Top = Application.Current.MainWindow.Top + this.Height / 2 - m_infoWindow.Height / 2;
+            infoWindow.Left = Application.Current.MainWindow.Left + this.Width / 2 - infoWindow.Width / 2;
+            infoWindow.Top = Application.Current.MainWindow.Top + this.Height / 2 - infoWindow.Height / 2;
             if (this.Topmost) {
                 // While pinned, the pin handler is run on both sides of the modal dialog, so the
                 // pin state is restored once the dialog closes. The handler ignores its arguments,
                 // so nulls are passed.
                 m_pin_MouseLeftButtonDown(null, null);
-                m_infoWindow.ShowDialog();
+                infoWindow.ShowDialog();
                 m_pin_MouseLeftButtonDown(null, null);
             }
             else {
-                m_infoWindow.ShowDialog();
+                infoWindow.ShowDialog();
             }
         }
 

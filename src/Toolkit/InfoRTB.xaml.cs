@@ -8,32 +8,32 @@ namespace ECO_Meter.Toolkit
     /// </summary>
     public partial class InfoRTB : UserControl
     {
-        public InfoRTB( string m_OS, string m_Market, string m_MBV, string m_VGA, string m_VGAV )
+        public InfoRTB( string os, string market, string mbBios, string vga, string vgaDriver )
         {               
             InitializeComponent();
-            string m_Info;
+            string info;
             // Only an exact, case-sensitive "UNKNOWN" drops the driver line, which leaves four
             // lines instead of five.
-            if ( m_VGAV == "UNKNOWN" )
+            if ( vgaDriver == "UNKNOWN" )
             {
                 // The gaps around each slash are ideographic spaces, not ASCII spaces.
-                m_Info = "OS　/　" + m_OS + "\n" +
-                    "MB model　/　" + m_Market + "\n" +
-                    "MB BIOS　/　" + m_MBV + "\n" +
-                    "VGA model　/　" + m_VGA;
+                info = "OS　/　" + os + "\n" +
+                    "MB model　/　" + market + "\n" +
+                    "MB BIOS　/　" + mbBios + "\n" +
+                    "VGA model　/　" + vga;
             }
             else
             {
-                m_Info = "OS　/　" + m_OS + "\n" +
-                    "MB model　/　" + m_Market + "\n" +
-                    "MB BIOS　/　" + m_MBV + "\n" +
-                    "VGA model　/　" + m_VGA + "\n" +
-                    "VGA driver　/　" + m_VGAV;
+                info = "OS　/　" + os + "\n" +
+                    "MB model　/　" + market + "\n" +
+                    "MB BIOS　/　" + mbBios + "\n" +
+                    "VGA model　/　" + vga + "\n" +
+                    "VGA driver　/　" + vgaDriver;
             }
 
             // Clearing first leaves this single paragraph as the only content of the document.
             m_rtbInfo.Document.Blocks.Clear();
-            m_rtbInfo.Document.Blocks.Add( new Paragraph( new Run( m_Info ) ) );
+            m_rtbInfo.Document.Blocks.Add( new Paragraph( new Run( info ) ) );
             m_rtbInfo.Document.LineHeight = 14;
         }
       
