@@ -326,20 +326,15 @@ namespace ECO_Meter {
                     string value = key.GetValue("AppliedDPI").ToString();
                     appliedDPI = Convert.ToInt16(value);
                 }
-                Rectangle area;
-                area = System.Windows.Forms.SystemInformation.WorkingArea;
-                int tempy = area.Bottom;
-                int tempx = System.Windows.Forms.SystemInformation.WorkingArea.Right;
+                Rectangle area = System.Windows.Forms.SystemInformation.WorkingArea;
                 // AppliedDPI is turned into a scale factor: 96 gives 1.0, 120 gives 1.25 and 144
                 // gives 1.5. Working-area pixels are divided by it to get WPF units, e.g. a right
                 // edge of 1920 at 120 DPI becomes 1536.
-                double gap = (appliedDPI / 0.96 ) / 100;
-                double setY = (double)tempy / gap;
-                double setX = (double)tempx / gap;
-                tempy = (int)setY;
-                tempx = (int)setX;
-                this.Top = tempy - this.Height;
-                this.Left = tempx - this.Width;
+                double scale = (appliedDPI / 0.96 ) / 100;
+                int bottom = (int)(area.Bottom / scale);
+                int right = (int)(area.Right / scale);
+                this.Top = bottom - this.Height;
+                this.Left = right - this.Width;
                 IsStart = false;
             }
         }
