@@ -866,7 +866,7 @@ namespace ECO_Meter {
         public void PowerBroadcast(IntPtr wParam, IntPtr lParam) {
             int wID = (int)wParam;
             switch (wID) {
-                case 0x0004:
+                case (int)PBT_APMSUSPEND:
                     break;
                 default:
                     break;
