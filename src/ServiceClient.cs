@@ -55,8 +55,6 @@ namespace ECO_Meter
                 _SvcCtrller.ExecuteCommand( intCommand );
                 return true;
             }
-            catch ( InvalidOperationException ) { return false; }
-            catch ( System.Threading.WaitHandleCannotBeOpenedException ) { return false; }
             catch ( Exception ) { return false; }
         }
 
